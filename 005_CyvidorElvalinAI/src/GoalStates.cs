@@ -1,0 +1,3 @@
+namespace Cyvidor.Elvalin.AI
+{
+}

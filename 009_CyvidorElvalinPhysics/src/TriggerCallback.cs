@@ -1,0 +1,10 @@
+namespace Cyvidor.Elvalin.Physics
+{
+    class TriggerCallback
+    {
+
+        public TriggerCallback()
+        {
+        }
+    }
+}
