@@ -3,12 +3,9 @@
  * background object. The loading, update and draw overrides only pass through to the base game.
  */
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using Cyvidor.Elvalin;
 using Cyvidor.Elvalin.UserInterface;
 using Cyvidor.Deadhand.UserInterface;

@@ -1,9 +1,7 @@
 using System;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 
-using Cyvidor.Elvalin.Animation;
 using Cyvidor.Elvalin.AI;
 using Cyvidor.Elvalin.Physics;
 using Cyvidor.Elvalin.Core;

@@ -15,8 +15,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 
 using Cyvidor.Elvalin.Core;
-using Cyvidor.Elvalin.Landscape;
-using Cyvidor.Elvalin.Animation;
 using Cyvidor.Elvalin.OctTreeClasses;
 
 

@@ -1,7 +1,6 @@
 #region Using Statements
 using Microsoft.Xna.Framework.Graphics;
 using Cyvidor.Elvalin.Core;
-using Cyvidor.Elvalin.Landscape;
 #endregion
 
 namespace Cyvidor.Elvalin.Graphics

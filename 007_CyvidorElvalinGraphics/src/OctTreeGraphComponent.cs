@@ -1,7 +1,6 @@
 using Cyvidor.Elvalin.Core;
 using Microsoft.Xna.Framework.Graphics;
 using Cyvidor.Elvalin.OctTreeClasses;
-using Cyvidor.Elvalin.Animation;
 using Microsoft.Xna.Framework;
 
 namespace Cyvidor.Elvalin.Graphics

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Cyvidor.Elvalin.Animation;
 using Cyvidor.Elvalin.Core;
 using Cyvidor.Elvalin.OctTreeClasses;
 

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Cyvidor.Elvalin.Graphics;
-using Cyvidor.Elvalin.Animation;
 using Cyvidor.Elvalin.Physics;
 using Cyvidor.Elvalin.Gameplay;
 using Microsoft.Xna.Framework.Graphics;
 using Cyvidor.Elvalin.Core;
-using Cyvidor.Elvalin.ModelClasses;
 using Cyvidor.Elvalin.OctTreeClasses;
 
 namespace Cyvidor.Elvalin.Scene

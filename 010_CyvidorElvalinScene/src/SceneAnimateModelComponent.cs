@@ -5,9 +5,7 @@ using Cyvidor.Elvalin.Core;
 using Microsoft.Xna.Framework;
 using Cyvidor.Elvalin.Gameplay;
 using Cyvidor.Elvalin.Physics;
-using StillDesign.PhysX.MathPrimitives;
 using StillDesign.PhysX;
-using Cyvidor.Elvalin.Utilities;
 using Xclna.Xna.Animation;
 using Cyvidor.Elvalin.Graphics;
 
