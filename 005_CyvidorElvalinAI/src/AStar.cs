@@ -206,8 +206,8 @@ namespace Cyvidor.Elvalin.AI
             while (rnode.Pos != startPosition)
             {
                 n = PathInfoGrid[rnode.Parrent];
-                rnode.Parrent = n.Parrent;
                 rnode.Pos = rnode.Parrent;
+                rnode.Parrent = n.Parrent;
                 rnode.Position = graph.Nodes[rnode.Pos];
 
                 SolovedList.Insert(0, rnode);

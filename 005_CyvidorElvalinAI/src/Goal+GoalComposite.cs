@@ -4,7 +4,7 @@ namespace Cyvidor.Elvalin.AI
 {
     public enum GoalStatus
     {
-        active, inactive, completed, failed
+        active, inactive, completed, failed, Active = active, Inactive = inactive, Completed = completed, Failed = failed
     };
 
     public abstract class Goal<T>

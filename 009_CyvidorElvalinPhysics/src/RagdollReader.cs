@@ -33,7 +33,7 @@ namespace Cyvidor.Elvalin.Physics
                     case 0:
                         float radius = input.ReadSingle();
                         float height = input.ReadSingle();
-                        shapeDescription = new CapsuleShapeDescription(height, radius);
+                        shapeDescription = new CapsuleShapeDescription(radius, height);
                         break;
                 }
                 ragdollBone.Id = input.ReadString();
