@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Cyvidor.Deadhand.Scene;
+using Cyvidor.Elvalin.Physics;
+using Cyvidor.Elvalin.Scene;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+public class DockSceneTests
+{
+    [Fact]
+    public void DockLoadsWithItsGraphAndItsSailorsWanderWhileThePlayerStands()
+    {
+        var game = new Game();
+        game.Services.AddService(typeof(IGraphicsDeviceService), new Stage());
+        var dock = new DockScene(game);
+        int ticks = 0;
+        dock.LoadContent(() => ticks++);
+
+        Assert.Equal(10, ticks);
+        Assert.True(dock.GameplayScene.Graph.Nodes.Count > 10000);
+        List<PhysicsCharacterComponent> sailors = dock.PhysicsScene.Components.OfType<PhysicsCharacterComponent>().ToList();
+        Assert.Equal(2, sailors.Count);
+        Vector3[] start = sailors.Select(s => s.Position).ToArray();
+
+        for (int i = 0; i < 180; i++)
+        {
+            dock.Update(Stage.Frame());
+            dock.Draw(Stage.Frame());
+        }
+
+        // Each sailor walked away from where it stood, and stands on a node of the graph's ground.
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(Vector3.Distance(start[i], sailors[i].Position) > 2);
+            Assert.Contains(dock.GameplayScene.Graph.Nodes, n => System.Math.Abs(n.Y + 0.725f - sailors[i].Position.Y) < 0.01f);
+        }
+        var player = (CameraCharacterManager)dock.CameraManager;
+        Assert.Equal(dock.GameplayScene.Graph.Nodes[0].Y + 0.725f, player.PhysicsCharacterComponent.Position.Y, 3);
+    }
+}
