@@ -8,6 +8,9 @@ namespace Cyvidor.Deadhand.UserInterface
 {
     public class LoadDockScreen : LoadLevelScreen
     {
+        SliderControl progressSlider;
+        DockScene dockScene;
+
         public LoadDockScreen() : base()
         {
         }
@@ -69,6 +72,13 @@ namespace Cyvidor.Deadhand.UserInterface
 
             // запуск потока загрузки
             base.StartLoading();
+        }
+
+        // замена экрана загрузки экраном сцены
+        public override void EndLoading()
+        {
+            ScreenManager.AddScreen(new DockScreen(dockScene));
+            ExitScreen();
         }
 
         /* --- обработчик событий --- */

@@ -12,6 +12,8 @@ namespace Cyvidor.Deadhand.UserInterface
 {
     public class OptionsMenuScreen : MenuScreen
     {
+        Settings m_settings;
+
         public override Vector2 Position
         {
             get
@@ -61,6 +63,8 @@ namespace Cyvidor.Deadhand.UserInterface
             resolutionSlider.Click += new EventHandler(resolutionSlider_Click);
 
             backButton.Click += new EventHandler(backButton_Click);
+            isFullscreenCheckBox.Checked = m_settings.IsFullScreen;
+            isFullscreenCheckBox.Click += delegate { m_settings.IsFullScreen = isFullscreenCheckBox.Checked; };
 
             // добавляем в список управления интерфейсом
             AddControl(resolutionSlider);

@@ -13,6 +13,7 @@ namespace Cyvidor.Elvalin.Core
         private static MouseState currentMouseState;
         private static MouseState lastMouseState;
         private static Point lastMousePosition;
+        private static Point mousePosition;
 
         public static KeyboardState CurrentKeyboardState
         {
@@ -56,15 +57,16 @@ namespace Cyvidor.Elvalin.Core
         public static void Update()
         {
             lastMouseState = currentMouseState;
-            lastMousePosition = new Point(lastMouseState.X, lastMouseState.Y);
+            lastMousePosition = mousePosition;
             currentKeyboardState = Keyboard.GetState();
             currentMouseState = Mouse.GetState();
+            mousePosition = new Point(currentMouseState.X, currentMouseState.Y);
         }
 
         public static void SetMousePosition(Int32 x, Int32 y)
         {
             Mouse.SetPosition(x, y);
-            lastMousePosition = new Point(x, y);
+            mousePosition = new Point(x, y);
         }
     }
 }
