@@ -76,25 +76,13 @@ namespace Microsoft.Xna.Framework.Graphics
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) : base(graphicsDevice) { }
     }
 
+    // A vertex declaration's element; the device rasterises nothing, so nothing reads it.
     public struct VertexElement
     {
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod,
             VertexElementUsage elementUsage, byte usageIndex)
         {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
         }
-
-        public short Stream { get; }
-        public short Offset { get; }
-        public VertexElementFormat VertexElementFormat { get; }
-        public VertexElementMethod VertexElementMethod { get; }
-        public VertexElementUsage VertexElementUsage { get; }
-        public byte UsageIndex { get; }
     }
 
     public struct VertexPositionTexture
