@@ -59,14 +59,14 @@ namespace Microsoft.Xna.Framework.Content
             switch (w.Length > 0 ? w[0] : "")
             {
                 case "texture": return new Texture2D(device, Number(w, 1), Number(w, 2)) { Name = assetName };
-                case "font": return new SpriteFont(assetName, Number(w, 1), Number(w, 2));
+                case "font": return new SpriteFont(Number(w, 1), Number(w, 2));
                 case "effect": return new Effect(device, null) { Name = assetName };
                 case "model":
                     Dictionary<string, TimeSpan> clips = new Dictionary<string, TimeSpan>();
                     foreach (string[] a in lines.Skip(1).Select(Words).Where(a => a.Length > 2 && a[0] == "animation"))
                         clips[a[1]] = TimeSpan.FromSeconds(double.Parse(a[2], CultureInfo.InvariantCulture));
-                    ModelBone root = new ModelBone("Root", 0, null, Matrix.Identity);
-                    return new Model(new[] { root }, new ModelMesh[0]) { Name = assetName, Tag = clips.Count > 0 ? clips : null };
+                    ModelBone root = new ModelBone(0, null, Matrix.Identity);
+                    return new Model(new[] { root }, new ModelMesh[0]) { Tag = clips.Count > 0 ? clips : null };
             }
             throw new ContentLoadException("Asset \"" + assetName + "\" is not a placeholder.");
         }

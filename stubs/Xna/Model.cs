@@ -17,7 +17,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public ModelBoneCollection Bones { get; }
         public ModelMeshCollection Meshes { get; }
         public object Tag { get; set; }
-        public string Name { get; set; }
 
         public void CopyAbsoluteBoneTransformsTo(Matrix[] destinationBoneTransforms)
         {
@@ -30,15 +29,13 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public sealed class ModelBone
     {
-        internal ModelBone(string name, int index, ModelBone parent, Matrix transform)
+        internal ModelBone(int index, ModelBone parent, Matrix transform)
         {
-            Name = name;
             Index = index;
             Parent = parent;
             Transform = transform;
         }
 
-        public string Name { get; }
         public int Index { get; }
         public ModelBone Parent { get; }
         public Matrix Transform { get; set; }

@@ -42,14 +42,11 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         readonly int glyphWidth, glyphHeight;
 
-        internal SpriteFont(string name, int glyphWidth, int glyphHeight)
+        internal SpriteFont(int glyphWidth, int glyphHeight)
         {
-            Name = name;
             this.glyphWidth = glyphWidth;
             this.glyphHeight = glyphHeight;
         }
-
-        public string Name { get; }
 
         public Vector2 MeasureString(string text)
         {
