@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Cyvidor.Deadhand.Scene;
+using Cyvidor.Elvalin.Graphics;
 using Cyvidor.Elvalin.Physics;
 using Cyvidor.Elvalin.Scene;
 using Microsoft.Xna.Framework;
@@ -28,6 +29,18 @@ public class DockSceneTests
         {
             dock.Update(Stage.Frame());
             dock.Draw(Stage.Frame());
+            if (i > 0) continue;
+
+            // The first frame sees the dock and both sailors down the pier, and draws them and the sky.
+            GraphicsScene graphics = dock.GraphicsScene;
+            ModelMesh dockMesh = dock.GetResource<Model>("Models\\dock").Meshes.Single();
+            Assert.Equal(graphics.View, graphics.OctTreeComponents.OfType<OctTreeModelMeshComponent>().Single(c => c.Mesh == dockMesh).CustomEffects[0].View);
+            List<OctTreeAnimateModelMeshComponent> skinned = graphics.OctTreeComponents.OfType<OctTreeAnimateModelMeshComponent>().ToList();
+            Assert.Equal(2, skinned.Count);
+            Assert.All(skinned, c => Assert.Same(c.ModelAnimator.Palette[0], ((RenderGBufferAnimation)c.CustomEffects[0]).Palette));
+            var sky = (RenderSky)((OctTreeSkyComponent)graphics.SkyComponents.Single()).CustomEffects[0];
+            Assert.NotNull(sky.DepthMap);
+            Assert.Equal(graphics.CameraPosition, sky.World.Translation);
         }
 
         // Each sailor walked away from where it stood, and stands on a node of the graph's ground.
@@ -36,7 +49,8 @@ public class DockSceneTests
             Assert.True(Vector3.Distance(start[i], sailors[i].Position) > 2);
             Assert.Contains(dock.GameplayScene.Graph.Nodes, n => System.Math.Abs(n.Y + 0.725f - sailors[i].Position.Y) < 0.01f);
         }
+        // The player stands on the deck's top, 27.5.
         var player = (CameraCharacterManager)dock.CameraManager;
-        Assert.Equal(dock.GameplayScene.Graph.Nodes[0].Y + 0.725f, player.PhysicsCharacterComponent.Position.Y, 3);
+        Assert.Equal(27.5f + 0.725f, player.PhysicsCharacterComponent.Position.Y, 3);
     }
 }

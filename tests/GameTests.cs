@@ -84,8 +84,8 @@ public class GameTests
         string[] frames = screen.Split("screen\n", StringSplitOptions.RemoveEmptyEntries);
         Assert.Equal(3, frames.Length);
         Assert.Contains("% Загрузка", frames[0]);
-        Assert.Contains("text 3 20 {X:0 Y:26.425001 Z:55}", frames[1]);
+        Assert.Contains("text 3 20 {X:24 Y:28.925001 Z:55}", frames[1]);
         Assert.Contains("text 3 40 {X:0 Y:0 Z:-1}", frames[1]);
-        Assert.Contains("text 3 20 {X:0 Y:26.425001 Z:52.", frames[2]);
+        Assert.Contains("text 3 20 {X:24 Y:28.925001 Z:52.", frames[2]);
     }
 }

@@ -25,6 +25,14 @@ namespace Cyvidor.Deadhand.Scene
         }
 
         /// <summary>
+        /// Height of the dock's deck, a metre above the water level.
+        /// </summary>
+        private float DeckY
+        {
+            get { return submarineY + 1; }
+        }
+
+        /// <summary>
         /// Loads the static part: ground, water, dock, submarine, ladder and lamp.
         /// </summary>
         /// <param name="progress">The progress delegate.</param>
@@ -47,9 +55,9 @@ namespace Cyvidor.Deadhand.Scene
             water.GameplayComponent = new GameplayWaterComponent();
             if (progress != null) progress();
 
-            // The dock and the submarine.
+            // The dock: a pier from beside the nav graph's area out over the bay, and the submarine on the water.
             var dock = LoadModelContent("Models\\dock");
-            dock.Transform = Matrix.CreateTranslation(0, GroundY, 60);
+            dock.Transform = Matrix.CreateTranslation(24, DeckY - 1.5f, 62);
             dock.PhysicsComponent = new PhysicsMeshComponent(this.PhysicsScene, dock.Model, dock.Transform);
             if (progress != null) progress();
 
@@ -58,10 +66,10 @@ namespace Cyvidor.Deadhand.Scene
             submarine.PhysicsComponent = new PhysicsMeshComponent(this.PhysicsScene, submarine.Model, submarine.Transform);
             if (progress != null) progress();
 
-            // The ladder's volume at the dock's edge.
-            var ladder = new PhysicsBoxComponent(this.PhysicsScene, new Vector3(1, 4, 1));
+            // The ladder's volume at the dock's shore end, from the ground up over the deck.
+            var ladder = new PhysicsBoxComponent(this.PhysicsScene, new Vector3(1, 4, 2));
             this.PhysicsScene.AddComponent(ladder);
-            ladder.Actor.GlobalPose = Matrix.CreateTranslation(5, GroundY + 2, 65);
+            ladder.Actor.GlobalPose = Matrix.CreateTranslation(24, DeckY - 1, 43.5f);
             var stairway = new GameplayStairwayComponent();
             stairway.PhysicsComponent = ladder;
             stairway.GameplayScene = this.GameplayScene;
@@ -70,9 +78,9 @@ namespace Cyvidor.Deadhand.Scene
 
             // The lamp and its light.
             var lamp = new SceneLampComponent(this);
-            lamp.Transform = Matrix.CreateTranslation(0, GroundY + 5, 60);
+            lamp.Transform = Matrix.CreateTranslation(24, DeckY + 2.5f, 48);
             AddSceneComponent(lamp);
-            AddSceneLight(new OmniLight(new Vector3(0, GroundY + 5, 60), new Vector4(1, 1, 0.8f, 1), 1, 20));
+            AddSceneLight(new OmniLight(new Vector3(24, DeckY + 2.5f, 48), new Vector4(1, 1, 0.8f, 1), 1, 20));
             if (progress != null) progress();
         }
 
@@ -83,12 +91,12 @@ namespace Cyvidor.Deadhand.Scene
         private void LoadDynamic(IncrementProgressDelegate progress)
         {
             var player = new CameraCharacterManager(this);
-            player.PhysicsCharacterComponent.Position = new Vector3(0, GroundY + 1, 55);
+            player.PhysicsCharacterComponent.Position = new Vector3(24, DeckY + 1, 55);
             player.GameplayComponent = new GameplayGamerComponent();
             this.CameraManager = player;
             if (progress != null) progress();
 
-            LoadSailor(new Vector3(-10, GroundY + 1, 0));
+            LoadSailor(new Vector3(0, GroundY + 1, 0));
             if (progress != null) progress();
 
             LoadSailor(new Vector3(10, GroundY + 1, 20));

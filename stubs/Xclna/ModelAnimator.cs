@@ -27,6 +27,21 @@ namespace Xclna.Xna.Animation
                 foreach (KeyValuePair<string, TimeSpan> clip in clips)
                     Animations.Add(clip.Key, new AnimationInfo(clip.Value.Ticks));
 
+            // A model with clips is skinned: each mesh part gets a palette effect with the part's texture and specular.
+            if (Animations.Count > 0)
+                foreach (ModelMesh mesh in model.Meshes)
+                    foreach (ModelMeshPart part in mesh.MeshParts)
+                    {
+                        BasicEffect basic = part.Effect as BasicEffect;
+                        if (basic != null)
+                            part.Effect = new BasicPaletteEffect(basic.GraphicsDevice)
+                            {
+                                Texture = basic.Texture,
+                                SpecularColor = basic.SpecularColor,
+                                SpecularPower = basic.SpecularPower
+                            };
+                    }
+
             BonePoses = new BonePose[model.Bones.Count];
             for (int i = 0; i < BonePoses.Length; i++)
                 BonePoses[i] = new BonePose(model.Bones[i]);

@@ -51,7 +51,7 @@ namespace Microsoft.Xna.Framework.Content
             return ReadPlaceholder(assetName, File.ReadAllLines(path));
         }
 
-        // A placeholder: "texture W H", "font W H", "effect" or "model" followed by lines "animation NAME SECONDS".
+        // A placeholder: "texture W H", "font W H", "effect" or "model W H D" followed by lines "animation NAME SECONDS".
         object ReadPlaceholder(string assetName, string[] lines)
         {
             string[] w = Words(lines.Length > 0 ? lines[0] : "");
@@ -66,9 +66,38 @@ namespace Microsoft.Xna.Framework.Content
                     foreach (string[] a in lines.Skip(1).Select(Words).Where(a => a.Length > 2 && a[0] == "animation"))
                         clips[a[1]] = TimeSpan.FromSeconds(double.Parse(a[2], CultureInfo.InvariantCulture));
                     ModelBone root = new ModelBone(0, null, Matrix.Identity);
-                    return new Model(new[] { root }, new ModelMesh[0]) { Tag = clips.Count > 0 ? clips : null };
+                    ModelMesh box = Box(device, root, Length(w, 1), Length(w, 2), Length(w, 3));
+                    return new Model(new[] { root }, new[] { box }) { Tag = clips.Count > 0 ? clips : null };
             }
             throw new ContentLoadException("Asset \"" + assetName + "\" is not a placeholder.");
+        }
+
+        // A blank box w x h x d centred on the origin, one mesh of one part: four vertices with their normal a face,
+        // two triangles a face, wound clockwise as seen from outside.
+        static ModelMesh Box(GraphicsDevice device, ModelBone bone, float w, float h, float d)
+        {
+            List<VertexPositionNormalTexture> vertices = new List<VertexPositionNormalTexture>();
+            List<short> indices = new List<short>();
+            Vector3[] axes = { new Vector3(w / 2, 0, 0), new Vector3(0, h / 2, 0), new Vector3(0, 0, d / 2) };
+            for (int face = 0; face < 6; face++)
+            {
+                float sign = face < 3 ? 1 : -1;
+                Vector3 normal = axes[face % 3] * sign, side = axes[(face + 1) % 3], up = axes[(face + 2) % 3] * sign;
+                short first = (short)vertices.Count;
+                foreach (Vector2 corner in new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(1, 1), new Vector2(-1, 1) })
+                    vertices.Add(new VertexPositionNormalTexture(normal + side * corner.X + up * corner.Y, Vector3.Normalize(normal),
+                        (corner + Vector2.One) / 2));
+                indices.AddRange(new[] { first, (short)(first + 2), (short)(first + 1), first, (short)(first + 3), (short)(first + 2) });
+            }
+            VertexBuffer vertexBuffer = new VertexBuffer(device, vertices.Count * VertexPositionNormalTexture.SizeInBytes, BufferUsage.None);
+            vertexBuffer.SetData(vertices.ToArray());
+            IndexBuffer indexBuffer = new IndexBuffer(device, indices.Count * 2, BufferUsage.None, IndexElementSize.SixteenBits);
+            indexBuffer.SetData(indices.ToArray());
+            ModelMeshPart part = new ModelMeshPart(0, VertexPositionNormalTexture.SizeInBytes, 0, vertices.Count, 0, indices.Count / 3,
+                new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements),
+                new BasicEffect(device) { Texture = new Texture2D(device, 1, 1) });
+            return new ModelMesh(bone, new BoundingSphere(Vector3.Zero, new Vector3(w, h, d).Length() / 2), vertexBuffer, indexBuffer,
+                new[] { part });
         }
 
         static string[] Words(string line) { return line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries); }
@@ -76,6 +105,11 @@ namespace Microsoft.Xna.Framework.Content
         static int Number(string[] words, int index)
         {
             return words.Length > index ? int.Parse(words[index], CultureInfo.InvariantCulture) : 1;
+        }
+
+        static float Length(string[] words, int index)
+        {
+            return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 1;
         }
     }
 

@@ -51,7 +51,6 @@ namespace Microsoft.Xna.Framework.Graphics
             VertexBuffer = vertexBuffer;
             IndexBuffer = indexBuffer;
             MeshParts = new ModelMeshPartCollection(meshParts);
-            Effects = new ModelEffectCollection(meshParts.Select(p => p.Effect).ToList());
         }
 
         public ModelBone ParentBone { get; }
@@ -59,7 +58,8 @@ namespace Microsoft.Xna.Framework.Graphics
         public VertexBuffer VertexBuffer { get; }
         public IndexBuffer IndexBuffer { get; }
         public ModelMeshPartCollection MeshParts { get; }
-        public ModelEffectCollection Effects { get; }
+        // The parts' effects as they stand now.
+        public ModelEffectCollection Effects { get { return new ModelEffectCollection(MeshParts.Select(p => p.Effect).ToList()); } }
     }
 
     public sealed class ModelMeshPart
@@ -84,7 +84,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public int StartIndex { get; }
         public int PrimitiveCount { get; }
         public VertexDeclaration VertexDeclaration { get; }
-        public Effect Effect { get; }
+        public Effect Effect { get; set; }
     }
 
     public sealed class ModelBoneCollection : ReadOnlyCollection<ModelBone>
