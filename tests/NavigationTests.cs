@@ -68,6 +68,17 @@ public class NavigationTests
 
         wall.Add(Node(graph, 2, 4));
         Assert.Null(new AStar(graph, Node(graph, 0, 0), Node(graph, 4, 0)) { Impassable = wall }.FindPath());
+
+        // However many searches one instance ran with the way walled off, it finds the way once it opens.
+        List<int> gap = wall.Take(4).ToList();
+        for (int n = 0; n < 130; n++)
+        {
+            var search = new AStar(graph, Node(graph, 0, 0), Node(graph, 4, 0)) { Impassable = wall };
+            for (int k = 0; k < n; k++)
+                search.FindPath();
+            search.Impassable = gap;
+            Assert.NotNull(search.FindPath());
+        }
     }
 
     [Fact]
@@ -77,9 +88,12 @@ public class NavigationTests
         List<PathReturnNode> straight = new AStar(line, Node(line, 0, 1), Node(line, 11, 1)).FindPath();
         Assert.Equal(12, straight.Count);
         new PathSmooter(line, 0.4f).SmoothPath(straight);
-        Assert.True(straight.Count <= 3);
+        Assert.Equal(2, straight.Count);
         Assert.Equal(Node(line, 0, 1), straight.First().Pos);
         Assert.Equal(Node(line, 11, 1), straight.Last().Pos);
+        List<PathReturnNode> shortLine = new AStar(line, Node(line, 0, 1), Node(line, 4, 1)).FindPath();
+        new PathSmooter(line, 0.4f).SmoothPath(shortLine);
+        Assert.Equal(2, shortLine.Count);
 
         // An L-shaped corridor: along the bottom, then up the right side.
         SparseGraph corridor = Grid(12, 12, (x, z) => z < 3 || x > 8);
@@ -87,6 +101,8 @@ public class NavigationTests
         int before = bent.Count;
         new PathSmooter(corridor, 0.4f).SmoothPath(bent);
         Assert.True(bent.Count < before);
+        // Start, the two nodes round the corner, the end: no waypoint left between two that see each other.
+        Assert.Equal(4, bent.Count);
         Assert.Contains(bent, n => n.Position.X > 8 * 0.4f - 0.01f && n.Position.Z < 3 * 0.4f);
     }
 }

@@ -23,6 +23,12 @@ public class PhysicsTests
         // Speed 5 for one second; the capsule's foot (centre - 1.05 / 2 - 0.2) on the ground.
         Assert.InRange(character.Position.X, 4.9f, 5.1f);
         Assert.Equal(0.725f, character.Position.Y, 3);
+
+        // Steered straight up off a stairway, it has nowhere to go and stays where it stands.
+        character.MoveDirection = Vector3.Up;
+        Vector3 stood = character.Position;
+        character.Update(Stage.Frame());
+        Assert.Equal(stood, character.Position);
     }
 
     [Fact]

@@ -84,6 +84,11 @@ public class SceneTests
         Assert.NotNull(graphEffect.DepthMap);
         Assert.Equal(graphics.View, graphEffect.View);
         Assert.Equal(new Vector2(0.5f / 800, 0.5f / 600), graphEffect.HalfPixel);
+        // The landscape leaves the device filling solid.
+        Assert.Equal(FillMode.Solid, scene.Game.GraphicsDevice.RenderState.FillMode);
+        // A surface lying on a leaf's boundary still meets the leaf under it.
+        var surface = new OctTreeWaterComponent(new List<BoundingBox> { new BoundingBox(new Vector3(0, -5, 0), new Vector3(4, 0, 3)) }, null);
+        Assert.Equal(ContainmentType.Intersects, surface.Contains(new BoundingBox(new Vector3(0, -64, 0), new Vector3(64, 0, 64))));
     }
 
     [Fact]
@@ -101,6 +106,15 @@ public class SceneTests
         Assert.Equal(0.05f, scene.GraphicsScene.FogDensity);
         Assert.NotNull(waterEffect.RefractionMap);
         Assert.Null(waterEffect.ReflectionMap);
+        // The refraction pass's clip plane, in clip space, keeps a point over the surface and not one under it.
+        Plane clip = scene.Game.GraphicsDevice.ClipPlanes[0].Plane;
+        Func<Vector3, float> side = p =>
+        {
+            Vector4 c = Vector4.Transform(new Vector4(p, 1), scene.GraphicsScene.View * scene.GraphicsScene.Projection);
+            return clip.Normal.X * c.X + clip.Normal.Y * c.Y + clip.Normal.Z * c.Z + clip.D * c.W;
+        };
+        Assert.True(side(new Vector3(80, 3, 30)) > 0);
+        Assert.True(side(new Vector3(80, 1, 30)) < 0);
         // The refraction pass's clear-air fog doesn't leak into the main pass.
         Assert.Equal(0.05f, Patch(scene, 64, 16).CustomEffects[0].FogDensity);
 
@@ -145,6 +159,8 @@ public class SceneTests
                 Assert.All(t, p => Assert.Equal(box.Max.Y, p.Y));
                 Assert.All(t, p => Assert.Equal(ContainmentType.Contains, box.Contains(p)));
                 area += Vector3.Cross(t[1] - t[0], t[2] - t[0]).Length() / 2;
+                // Clockwise seen from above, the front face under the default culling.
+                Assert.True(Vector3.Cross(t[1] - t[0], t[2] - t[0]).Y < 0);
             }
             Assert.Equal((box.Max.X - box.Min.X) * (box.Max.Z - box.Min.Z), area, 3);
         }
@@ -200,6 +216,12 @@ public class SceneTests
         Assert.Contains("walk1", clips);
         Assert.All(clips, c => Assert.StartsWith("walk", c));
         Assert.StartsWith("walk_stop", Clip(sailor));
+
+        // With no node 100 .. 200 m away, a destination is still picked: a node of the graph.
+        PathPlanner planner = ((GameplayCharacterComponent)sailor.GameplayComponent).PathPlanner;
+        var pick = System.Threading.Tasks.Task.Run(() => planner.GetRandomDestionation(100, 200));
+        Assert.True(pick.Wait(10000));
+        Assert.Contains(pick.Result, scene.GameplayScene.Graph.Nodes);
     }
 
     [Fact]

@@ -122,6 +122,12 @@ namespace Cyvidor.Elvalin.AI
             //加2避免和之前标记的点混淆
             NodeOpenVal += 2;
             NodeCloseVal += 2;//此时NodeCloseVal老的值已经等于NodeOpenVal,故可以不用考虑closenode[i]老的值，只需要新的值与opennode[i]做比较。节约了一次数组的赋值过程！
+            if (NodeCloseVal < NodeOpenVal)//标记回绕：清除旧标记，从头开始
+            {
+                for (int i = 0; i < PathInfoGrid.Length; i++) { PathInfoGrid[i].OpenOrClosed = 0; }
+                NodeOpenVal = 1;
+                NodeCloseVal = 2;
+            }
             OpenList.Clear();//开放列表清空
             
             Position = startPosition;//源点送入position

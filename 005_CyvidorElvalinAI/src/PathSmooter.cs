@@ -59,7 +59,7 @@ namespace Cyvidor.Elvalin.AI
             var next = i + 2; //路径第一个点之后的点
             var newPositionToGoBack = -1; //可以走到的边缘节点
 
-            while (next < path.Count - 3)
+            while (next < path.Count)
             {
                 var currentPosition = path[i];
                 next = i + 2; //从起点下一个点开始缩进测试
@@ -78,11 +78,19 @@ namespace Cyvidor.Elvalin.AI
                     }
                     else
                     {
+                        if (newPositionToGoBack >= 0)
+                        {
+                            pathIndexToRemove.Add(newPositionToGoBack);
+                        }
                         i = next - 1; //若当前路径点无法到达，则判定不是直线，则走不到就从上个可以走的点node中的不可走的点检测
                         newPositionToGoBack = -1;
                         break;
                     }
                 }
+            }
+            if (newPositionToGoBack >= 0)
+            {
+                pathIndexToRemove.Add(newPositionToGoBack);
             }
 
             //删除当前节点到下一个节点之间的点

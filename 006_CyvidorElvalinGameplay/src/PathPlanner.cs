@@ -28,7 +28,7 @@ namespace Cyvidor.Elvalin.Gameplay
 
         public Vector3 GetRandomDestionation()
         {
-            return graph.Nodes[RandomByTicks.Next(0, graph.Nodes.Count - 1)];
+            return graph.Nodes[RandomByTicks.Next(0, graph.Nodes.Count)];
         }
 
         public Vector3 GetRandomDestionation(float minRadius, float maxRadius)
@@ -36,6 +36,11 @@ namespace Cyvidor.Elvalin.Gameplay
             float distance;
 
             Vector3 dest;
+            Vector3 position = this.characterComponent.Position;
+            if (!graph.Nodes.Exists(n => Vector3.Distance(position, n) >= minRadius && Vector3.Distance(position, n) <= maxRadius))
+            {
+                return GetRandomDestionation();
+            }
             do 
             {
                 dest = GetRandomDestionation();

@@ -103,7 +103,7 @@ namespace Cyvidor.Elvalin.Graphics
             customEffects[0].End();
 
             graphicsDevice.RenderState.CullMode = cullPrev;
-            graphicsDevice.RenderState.FillMode = FillMode.WireFrame;
+            graphicsDevice.RenderState.FillMode = FillMode.Solid;
             }
         }
     }

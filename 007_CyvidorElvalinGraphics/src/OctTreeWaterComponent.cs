@@ -104,7 +104,7 @@ namespace Cyvidor.Elvalin.Graphics
 
             CullMode oldCullMode = graphicsDevice.RenderState.CullMode;
             graphicsDevice.RenderState.CullMode = CullMode.None;
-            graphicsDevice.VertexDeclaration = new VertexDeclaration(graphicsDevice, VertexPositionTexture.VertexElements);
+            graphicsDevice.VertexDeclaration = water.VertexDeclaration;
             customEffects[0].Effect.Begin();
             customEffects[0].Effect.CurrentTechnique.Passes[0].Begin();
 
@@ -123,7 +123,7 @@ namespace Cyvidor.Elvalin.Graphics
         {
             BoundingBox box = new BoundingBox(volume.Min, volume.Max);
             box.Max.Y = MathHelper.Max(volume.Min.Y, volume.Max.Y);
-            box.Min.Y = box.Max.Y + 0.01f;
+            box.Min.Y = box.Max.Y - 0.01f;
             return box;
         }
     }

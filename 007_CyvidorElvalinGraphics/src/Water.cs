@@ -130,10 +130,10 @@ namespace Cyvidor.Elvalin.Graphics
 				vertices.Add(v3);
 
 				// Each quad's indices are offset by four per box. For the second box (n = 1) they
-				// are 6, 5, 4, 4, 6, 7, forming triangles v2-v1-v0 and v0-v2-v3.
-				indices.Add(n * 4 + 2);
-				indices.Add(n * 4 + 1);
+				// are 4, 5, 6, 4, 6, 7, forming triangles v0-v1-v2 and v0-v2-v3.
 				indices.Add(n * 4 + 0);
+				indices.Add(n * 4 + 1);
+				indices.Add(n * 4 + 2);
 				indices.Add(n * 4 + 0);
 				indices.Add(n * 4 + 2);
 				indices.Add(n * 4 + 3);

@@ -142,7 +142,7 @@ namespace Cyvidor.Elvalin.Graphics
 			{
 				Vector3 up = new Vector3(0, 1, 0);
 				up.Normalize();
-				waterPlane = new Vector4(up, waterComponent.WaterHeight);
+				waterPlane = new Vector4(up, -waterComponent.WaterHeight);
 			}
 			else
 			{

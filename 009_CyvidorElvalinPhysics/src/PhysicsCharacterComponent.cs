@@ -100,7 +100,7 @@ namespace Cyvidor.Elvalin.Physics
                 {
                     f.Y = 0.0f;
                 }
-                f.Normalize();
+                if (f.Length() > 0) f.Normalize();
                 f *= speed;
 
                 displacement += f;

@@ -30,18 +30,27 @@ namespace Cyvidor.Elvalin.Physics
 
                 // Get index data.
                 int indexSize = (mesh.IndexBuffer.IndexElementSize == IndexElementSize.SixteenBits) ? 2 : 4;
-                var indices = new Int16[mesh.IndexBuffer.SizeInBytes / indexSize];
-                mesh.IndexBuffer.GetData(indices, 0, indices.Length);
+                var indices = new Int32[mesh.IndexBuffer.SizeInBytes / indexSize];
+                if (indexSize == 4)
+                {
+                    mesh.IndexBuffer.GetData(indices, 0, indices.Length);
+                }
+                else
+                {
+                    var indices16 = new UInt16[indices.Length];
+                    mesh.IndexBuffer.GetData(indices16, 0, indices16.Length);
+                    indices = Array.ConvertAll(indices16, i => (int)i);
+                }
 
                 var meshDesc = new TriangleMeshDescription();
                 
                 meshDesc.VertexCount = tVertices.Length;
                 meshDesc.TriangleCount = indices.Length / 3;
-                meshDesc.Flags = MeshFlag.FlipNormals | MeshFlag.Indices16Bit;
+                meshDesc.Flags = MeshFlag.FlipNormals;
                 
                 // Allocate data.
                 meshDesc.AllocateVertices<Vector3>(meshDesc.VertexCount);
-                meshDesc.AllocateTriangles<Int16>(meshDesc.TriangleCount);
+                meshDesc.AllocateTriangles<Int32>(meshDesc.TriangleCount);
 
                 // Write data.
                 foreach (var v in tVertices)
@@ -51,7 +60,7 @@ namespace Cyvidor.Elvalin.Physics
 
                 foreach (var v in indices)
                 {
-                    meshDesc.TriangleStream.Write<Int16>(v);
+                    meshDesc.TriangleStream.Write<Int32>(v);
                 }
 
                 MemoryStream ms = new MemoryStream();

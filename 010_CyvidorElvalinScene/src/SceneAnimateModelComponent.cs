@@ -89,9 +89,9 @@ namespace Cyvidor.Elvalin.Scene
                         tempEffects[j] = new RenderGBufferAnimation();
                         RenderGBuffer fx = tempEffects[j];
                         fx.Effect = effect.Clone(Scene.Game.GraphicsDevice);
-                        fx.Texture = ((BasicPaletteEffect)mesh.Effects[j]).Texture;
-                        fx.SpecularIntensity = ((BasicPaletteEffect)mesh.Effects[j]).SpecularColor.X;
-                        fx.SpecularPower = ((BasicPaletteEffect)mesh.Effects[j]).SpecularPower;
+                        fx.Texture = ((BasicPaletteEffect)mesh.MeshParts[j].Effect).Texture;
+                        fx.SpecularIntensity = ((BasicPaletteEffect)mesh.MeshParts[j].Effect).SpecularColor.X;
+                        fx.SpecularPower = ((BasicPaletteEffect)mesh.MeshParts[j].Effect).SpecularPower;
                     }
 
                     otcomponent.CustomEffects = tempEffects;

@@ -58,9 +58,9 @@ namespace Cyvidor.Elvalin.Scene
                     tempEffects[i] = new RenderGBuffer();
                     RenderGBuffer fx = tempEffects[i];
                     fx.Effect = effect.Clone(Scene.Game.GraphicsDevice);
-                    fx.Texture = ((BasicEffect)mesh.Effects[i]).Texture;
-                    fx.SpecularIntensity = ((BasicEffect)mesh.Effects[i]).SpecularColor.X;
-                    fx.SpecularPower = ((BasicEffect)mesh.Effects[i]).SpecularPower;
+                    fx.Texture = ((BasicEffect)mesh.MeshParts[i].Effect).Texture;
+                    fx.SpecularIntensity = ((BasicEffect)mesh.MeshParts[i].Effect).SpecularColor.X;
+                    fx.SpecularPower = ((BasicEffect)mesh.MeshParts[i].Effect).SpecularPower;
                 }
 
                 otcomponent.CustomEffects = tempEffects;
