@@ -71,10 +71,10 @@ namespace Cyvidor.Elvalin.AI
         /// <summary>
         /// 结果列表
         /// </summary>
-        private List<PathReturnNode> SolovedList = new List<PathReturnNode>();
-        public List<PathReturnNode> SolovedList_
+        private List<PathReturnNode> solvedList = new List<PathReturnNode>();
+        public List<PathReturnNode> SolvedList
         {
-            get { return SolovedList; }
+            get { return solvedList; }
         }
         
         
@@ -199,7 +199,7 @@ namespace Cyvidor.Elvalin.AI
             {
                 return null;
             }
-            SolovedList.Clear();
+            solvedList.Clear();
             //循环结束条件：1找到目标节点，	2没有找到或探测完了开放节点链表
             PathGridNode n= PathInfoGrid[endPosition];
 
@@ -207,7 +207,7 @@ namespace Cyvidor.Elvalin.AI
             rnode.Parrent = n.Parrent;
             rnode.Pos = endPosition;
             rnode.Position = n.Position;
-            SolovedList.Insert(0, rnode);
+            solvedList.Insert(0, rnode);
 
             while (rnode.Pos != startPosition)
             {
@@ -216,10 +216,10 @@ namespace Cyvidor.Elvalin.AI
                 rnode.Parrent = n.Parrent;
                 rnode.Position = graph.Nodes[rnode.Pos];
 
-                SolovedList.Insert(0, rnode);
+                solvedList.Insert(0, rnode);
             }
 
-            return SolovedList;
+            return solvedList;
         }
 
     }

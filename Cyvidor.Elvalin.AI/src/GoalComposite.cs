@@ -23,15 +23,15 @@ namespace Cyvidor.Elvalin.AI
             if (subgoals.Count!=0)
             {
                 GoalStatus statusOfSubGoals = subgoals.Peek().Process(gameTime);
-                if (statusOfSubGoals == GoalStatus.completed && subgoals.Count > 1)
+                if (statusOfSubGoals == GoalStatus.Completed && subgoals.Count > 1)
                 {
-                    return GoalStatus.active;
+                    return GoalStatus.Active;
                 }
                 return statusOfSubGoals;
             }
             else
             {
-                return GoalStatus.completed;
+                return GoalStatus.Completed;
             }
         }
         public GoalComposite(T owner): base(owner)

@@ -67,7 +67,7 @@ namespace Cyvidor.Elvalin.AI
             float minx = SceneSize.Min.X - SceneSize.Min.X % characterDiameter + characterDiameter;
             var height = characterHeight / 2f + 0.3f;
             //检测是否可以站立的盒子，高度小于角色，防止头顶被挡
-            var box_dd = new Vector3(characterDiameter, characterHeight - 0.3f, characterDiameter);
+            var boxSize = new Vector3(characterDiameter, characterHeight - 0.3f, characterDiameter);
             for (var x = minx; x < SceneSize.Max.X; x += characterDiameter)
             {
                 for (var z = minz; z < SceneSize.Max.Z; z += characterDiameter)
@@ -78,7 +78,7 @@ namespace Cyvidor.Elvalin.AI
                     {
                         if (string.IsNullOrEmpty(r.Shape.Actor.Name) && r.WorldNormal.Y > 0.8f)
                         {
-                            Box mBox = new Box(new Vector3(x, r.WorldImpact.Y + height, z), box_dd);
+                            Box mBox = new Box(new Vector3(x, r.WorldImpact.Y + height, z), boxSize);
                             Shape[] shapes = PhysicsScene.Scene.OverlappedShapes(mBox, ShapesType.All, uint.MaxValue, null, true);
                             if (shapes.Length == 0)
                             {

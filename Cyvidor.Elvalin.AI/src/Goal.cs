@@ -4,7 +4,7 @@ namespace Cyvidor.Elvalin.AI
 {
     public enum GoalStatus
     {
-        active, inactive, completed, failed, Active = active, Inactive = inactive, Completed = completed, Failed = failed
+        Active, Inactive, Completed, Failed
     };
 
     public abstract class Goal<T>
@@ -14,32 +14,32 @@ namespace Cyvidor.Elvalin.AI
         public Goal(T owner)
         {
             this.owner = owner;
-            this.status = GoalStatus.inactive;
+            this.status = GoalStatus.Inactive;
         }
         public abstract void Activate();
         public abstract GoalStatus Process(GameTime gameTime);
         public abstract void Terminate();
         public bool IsComplete()
         {
-            return (status == GoalStatus.completed);
+            return (status == GoalStatus.Completed);
         }
         public bool IsActive()
         {
-            return (status == GoalStatus.active);
+            return (status == GoalStatus.Active);
         }
         public bool IsInactive()
         {
-            return (status == GoalStatus.inactive);
+            return (status == GoalStatus.Inactive);
         }
         public bool HasFailed()
         {
-            return (status == GoalStatus.failed);
+            return (status == GoalStatus.Failed);
         }
         public void ReactivateIfFailed()
         {
             if (this.HasFailed())
             {
-                this.status = GoalStatus.inactive;
+                this.status = GoalStatus.Inactive;
             }
         }
         public void ActivateIfInactive()
