@@ -24,8 +24,7 @@ namespace Cyvidor.Elvalin.Gameplay
 
             if (!destinationIsSet)
             {
-                Vector3 dest = owner.PathPlanner.GetRandomDestionation(15, 25);
-                currentDestination = dest;
+                currentDestination = owner.PathPlanner.GetRandomDestionation(15, 25);
                 destinationIsSet = true;
             }
 

@@ -44,8 +44,7 @@ namespace Cyvidor.Elvalin.Gameplay
 
             if (stoped)
             {
-                GoalStatus gs = goalAnimate.Process(gameTime);
-                status = gs;
+                status = goalAnimate.Process(gameTime);
 
                 if (status == GoalStatus.Completed)
                     return stopedStatus;

@@ -49,9 +49,7 @@ namespace Cyvidor.Elvalin.Gameplay
                 }
 
                 Matrix rotMatrix = Matrix.CreateRotationY(rotAngle);
-                Vector3 transformed = Vector3.Transform(owner.Direction, rotMatrix);
-
-                owner.Direction = transformed;
+                owner.Direction = Vector3.Transform(owner.Direction, rotMatrix);
             }
                
 

@@ -259,7 +259,7 @@ namespace Cyvidor.Elvalin.Graphics
 		public GraphicsScene(Microsoft.Xna.Framework.Game game)
 		{
 			this.game = game;
-			aspectRatio = (float)game.GraphicsDevice.Viewport.Width / (float)game.GraphicsDevice.Viewport.Height;
+			aspectRatio = (float)game.GraphicsDevice.Viewport.Width / game.GraphicsDevice.Viewport.Height;
 			// For an 800 by 600 viewport the aspect ratio is 1.333. The projection uses a 45
 			// degree field of view with near and far planes at 0.1 and 5000.
 			projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, aspectRatio, 0.1f, 5000);

@@ -10,10 +10,8 @@ namespace Cyvidor.Elvalin.Physics
         protected override RagdollDescription Read(ContentReader input, RagdollDescription existingInstance)
         {
             RagdollDescription result = new RagdollDescription();
-            var actors = ReadActors(input);
-            var joints = ReadJoints(input);
-            result.Actors = actors;
-            result.Joints = joints;
+            result.Actors = ReadActors(input);
+            result.Joints = ReadJoints(input);
             return result;
         }
 

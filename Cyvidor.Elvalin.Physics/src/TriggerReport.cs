@@ -16,7 +16,6 @@ namespace Cyvidor.Elvalin.Physics
 
         public TriggerReport(Scene scene)
         {
-            hitComponents = hitComponents;
         }
 
         public override void OnTrigger(Shape triggerShape, Shape otherShape, TriggerFlag status)

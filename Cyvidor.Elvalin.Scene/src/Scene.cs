@@ -72,10 +72,8 @@ namespace Cyvidor.Elvalin.Scene
             if (skyComponent == null)
                 skyComponent = new SceneSkyComponent(this);
             skyComponent.LoadContent();
-            var eComponents = GetOctTreeComponents();
-            graphicsScene.LoadGraphics(eComponents, content);
-            var eskyComponents = GetOctTreeSkyComponents();
-            graphicsScene.SkyComponents = eskyComponents;
+            graphicsScene.LoadGraphics(GetOctTreeComponents(), content);
+            graphicsScene.SkyComponents = GetOctTreeSkyComponents();
             physicsScene.LoadPhysics();
             
             if (cameraManager == null)
@@ -144,8 +142,7 @@ namespace Cyvidor.Elvalin.Scene
             else
             {
                 eResource = new SceneResource();
-                T resource = content.Load<T>(resourceName);
-                eResource.Resource = (object)resource;
+                eResource.Resource = content.Load<T>(resourceName);
                 resources.Add(resourceName, eResource);
                 return (T)eResource.Resource;
             }

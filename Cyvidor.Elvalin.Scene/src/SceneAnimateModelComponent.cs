@@ -60,7 +60,7 @@ namespace Cyvidor.Elvalin.Scene
             foreach (var item in graphicsComponents)
             {
                 GameplayCharacterComponent gameplayComponent = (GameplayCharacterComponent)this.GameplayComponent;
-                float rotationY = (float)Math.Atan2(gameplayComponent.Direction.Z, -gameplayComponent.Direction.X) -(float)(Math.PI/2.0);
+                float rotationY = (float)Math.Atan2(gameplayComponent.Direction.Z, -gameplayComponent.Direction.X) - MathHelper.PiOver2;
                 Matrix matrix = Matrix.CreateRotationY(rotationY);
                 item.Transform = this.Transform*matrix*Matrix.CreateTranslation(GameplayComponent.Position);
             }
