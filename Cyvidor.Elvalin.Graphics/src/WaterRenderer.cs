@@ -154,8 +154,8 @@ namespace Cyvidor.Elvalin.Graphics
 			// Planes transform by the inverse transpose of the point transform, so the world-space
 			// plane is carried into clip space with the transposed inverse of view times
 			// projection.
-			Matrix modelViewProjectionMatrix = graphicsScene.View * graphicsScene.Projection;
-			Matrix viewProjectionInverseMatrix = Matrix.Invert(modelViewProjectionMatrix);
+			Matrix viewProjectionMatrix = graphicsScene.View * graphicsScene.Projection;
+			Matrix viewProjectionInverseMatrix = Matrix.Invert(viewProjectionMatrix);
 			viewProjectionInverseMatrix = Matrix.Transpose(viewProjectionInverseMatrix);
 			waterPlane = Vector4.Transform(waterPlane, viewProjectionInverseMatrix);
 			Plane plane = new Plane(waterPlane);
@@ -208,18 +208,18 @@ namespace Cyvidor.Elvalin.Graphics
 			// The first cross product gives a horizontal vector perpendicular to the view
 			// direction. Crossing it with the mirrored view direction yields an up vector
 			// perpendicular to the reflected line of sight.
-			Vector3 cameraup = Vector3.Cross(Vector3.Up, camera.Direction);
-			Vector3 viewdir = Vector3.Cross(cameraup, cameraStarePosReflect - cameraPos);
-			Matrix reflectionView = Matrix.CreateLookAt(cameraPos, cameraStarePosReflect, viewdir);
+			Vector3 cameraSide = Vector3.Cross(Vector3.Up, camera.Direction);
+			Vector3 reflectionUp = Vector3.Cross(cameraSide, cameraStarePosReflect - cameraPos);
+			Matrix reflectionView = Matrix.CreateLookAt(cameraPos, cameraStarePosReflect, reflectionUp);
 
-			Vector3 waterPlane1 = new Vector3(0, 1, 0);
-			waterPlane1.Normalize();
+			Vector3 waterNormal = new Vector3(0, 1, 0);
+			waterNormal.Normalize();
 			// With normal (0,1,0) and D = -WaterHeight the plane is y - h = 0, and the device
 			// keeps the side where the plane equation is non-negative, so only geometry above the
 			// surface reaches the reflection.
-			Vector4 waterPlane = new Vector4(waterPlane1, -waterComponent.WaterHeight);
-			Matrix modelViewProjectionMatrix = reflectionView * graphicsScene.Projection;
-			Matrix viewProjectionInverseMatrix = Matrix.Invert(modelViewProjectionMatrix);
+			Vector4 waterPlane = new Vector4(waterNormal, -waterComponent.WaterHeight);
+			Matrix viewProjectionMatrix = reflectionView * graphicsScene.Projection;
+			Matrix viewProjectionInverseMatrix = Matrix.Invert(viewProjectionMatrix);
 			viewProjectionInverseMatrix = Matrix.Transpose(viewProjectionInverseMatrix);
 			waterPlane = Vector4.Transform(waterPlane, viewProjectionInverseMatrix);
 			Plane plane = new Plane(waterPlane);

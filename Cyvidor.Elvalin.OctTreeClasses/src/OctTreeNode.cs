@@ -121,13 +121,13 @@ namespace Cyvidor.Elvalin.OctTreeClasses
                 nodeKeys.Y = (discreteCorner.Y - this.boundingBox.Min.Y) / levelNodesSize;
                 nodeKeys.Z = (discreteCorner.Z - this.boundingBox.Min.Z) / levelNodesSize;
 
-                int parameter = (int)(nodeKeys.X * 
+                int childIndex = (int)(nodeKeys.X * 
                                       OctTreeSettings.LevelsNodesCount[level].Y * //Y * Z
                                       OctTreeSettings.LevelsNodesCount[level].Z + 
                                       nodeKeys.Y * OctTreeSettings.LevelsNodesCount[level].Z + 
                                       nodeKeys.Z);
 
-                OctTreeNode childNode = childNodes[parameter];
+                OctTreeNode childNode = childNodes[childIndex];
                 if (childNode == null)
                 {
                     BoundingBox boundingBox = new BoundingBox(
@@ -141,7 +141,7 @@ namespace Cyvidor.Elvalin.OctTreeClasses
                     {
                         childNode = new OctTreeNode(boundingBox, level + 1);
                     }
-                    childNodes[parameter] = childNode;
+                    childNodes[childIndex] = childNode;
                 }
                 return childNode.FindLeaf(corner);
             }
